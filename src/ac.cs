@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class ac : MonoBehaviour {
+	
+	public Transform currentTarget;
+	public Transform[] targets;
+	public bool loop = true;
+	private NavMeshAgent navigation;
+	private int i = 0;
+	
+	/// <summary>
+	/// Start indexes targets[0], so targets needs at least one entry before the scene runs.
+	/// </summary>
+	virtual public void Start () {
+		navigation = gameObject.GetComponent<NavMeshAgent>();
+		navigation.SetDestination(targets[i].transform.position);
+	}
+	
+	virtual public void Update () {
+		if(i < targets.Length){
+			patrol();
+		}
+		else if(loop){
+			i = 0;
+		}
+	}
+	
+	virtual public void patrol () {
+        var dist = Vector3.Distance(targets[i].position, transform.position);
+		currentTarget = targets[i];
+
+		navigation.SetDestination (targets[i].transform.position);
+		
+		// The index stops at the last target, so patrol keeps chasing it and the loop reset never
+		// runs.
+		if(dist < 6 && (i < targets.Length-1)){
+			i += 1;
+		}
+	}
+	
+}
