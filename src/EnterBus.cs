@@ -22,6 +22,7 @@ public class EnterBus : MonoBehaviour
 		// triggers.
 		if ( col.gameObject.tag == "Bus")
 		{
+			GameManager.checkPoint++;
 			(gameObject as GameObject).SetActive(false);	
 		}
 		

@@ -65,7 +65,7 @@ public class Win1 : MonoBehaviour {
 					
 					else if(home.HitTest(touch.position)){
 						AudioListener.volume = 1;
-						if(PlayerPrefs.GetInt("ON") == 0)
+						if(PlayerPrefs.GetInt("Sound") == 0)
 							audio.PlayOneShot(button_click);
 						
 						home.texture = homeSelectors[1];

@@ -33,9 +33,8 @@ public class ac : MonoBehaviour {
 
 		navigation.SetDestination (targets[i].transform.position);
 		
-		// The index stops at the last target, so patrol keeps chasing it and the loop reset never
-		// runs.
-		if(dist < 6 && (i < targets.Length-1)){
+		// The index moves past the last target, so Update's loop branch starts again from the first.
+		if(dist < 6){
 			i += 1;
 		}
 	}
