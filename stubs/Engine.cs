@@ -51,9 +51,9 @@ namespace UnityEngine
 			return component;
 		}
 
-		public void SendMessage(string methodName)
+		public void SendMessage(string methodName, object value = null)
 		{
-			foreach (var behaviour in components.OfType<MonoBehaviour>().ToList()) Host.Send(behaviour, methodName);
+			foreach (var behaviour in components.OfType<MonoBehaviour>().ToList()) Host.Send(behaviour, methodName, value);
 		}
 
 		public static GameObject Find(string name) => Host.objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);

@@ -127,12 +127,12 @@ namespace UnityEngine
 					var begun = !touching.Contains((a, b));
 					if (a.isTrigger || b.isTrigger)
 					{
-						if (begun) { Tell(a, "OnTriggerEnter", b); Tell(b, "OnTriggerEnter", a); }
+						if (begun) { a.body.SendMessage("OnTriggerEnter", b); b.body.SendMessage("OnTriggerEnter", a); }
 						continue;
 					}
 					var message = begun ? "OnCollisionEnter" : "OnCollisionStay";
-					Tell(a, message, new Collision { collider = b, contacts = new[] { new ContactPoint { thisCollider = a } } });
-					Tell(b, message, new Collision { collider = a, contacts = new[] { new ContactPoint { thisCollider = b } } });
+					a.body.SendMessage(message, new Collision { collider = b, contacts = new[] { new ContactPoint { thisCollider = a } } });
+					b.body.SendMessage(message, new Collision { collider = a, contacts = new[] { new ContactPoint { thisCollider = b } } });
 				}
 			touching = now;
 		}
@@ -141,11 +141,6 @@ namespace UnityEngine
 		{
 			Vector3 aMin = a.min, aMax = a.max, bMin = b.min, bMax = b.max;
 			return Enumerable.Range(0, 3).All(k => aMin[k] < bMax[k] && bMin[k] < aMax[k]);
-		}
-
-		private static void Tell(Collider c, string message, object arg)
-		{
-			foreach (var b in c.body.components.OfType<MonoBehaviour>().ToList()) Send(b, message, arg);
 		}
 
 		// A press sends OnMouseDown to the GUITextures under the mouse, the release OnMouseUp to them.
