@@ -373,6 +373,13 @@ public class JobTests
 
 	// Jobs 12 to 15
 
+	// A panel with its audio, beside the music that it stops and the ads object that it asks.
+	private static (GameObject, AudioSource, GameObject, UnityShowAds) Panel(string name)
+	{
+		var panel = Make(name);
+		return (panel, panel.AddComponent<AudioSource>(), Make("music"), Make("UnityShowAds").AddComponent<UnityShowAds>());
+	}
+
 	[Theory]
 	[InlineData(0)]
 	[InlineData(1)]
@@ -380,10 +387,7 @@ public class JobTests
 	{
 		PlayerPrefs.SetInt("Sound", sound);
 		Application.loadedLevel = 4;
-		var music = Make("music");
-		var ads = Make("UnityShowAds").AddComponent<UnityShowAds>();
-		var panel = Make("taskComp");
-		var audio = panel.AddComponent<AudioSource>();
+		var (panel, audio, music, ads) = Panel("taskComp");
 		var win = panel.AddComponent<Win1>();
 		(win.rePlay, win.next, win.home) = (Button(0), Button(200), Button(400));
 		(win.rePlaySelectors, win.nextSelectors, win.homeSelectors) = (Textures(), Textures(), Textures());
@@ -414,10 +418,7 @@ public class JobTests
 	public void FailPanelWaitsForGameOverThenReplaysOrGoesHome()
 	{
 		Application.loadedLevel = 4;
-		var music = Make("music");
-		var ads = Make("UnityShowAds").AddComponent<UnityShowAds>();
-		var panel = Make("taskFail");
-		var audio = panel.AddComponent<AudioSource>();
+		var (panel, audio, music, ads) = Panel("taskFail");
 		var fail = panel.AddComponent<GameOver>();
 		(fail.rePlay, fail.home, fail.rePlaySelectors, fail.homeSelectors) = (Button(0), Button(200), Textures(), Textures());
 		(fail.button_click, fail.bg_Music) = (new AudioClip(), music);
