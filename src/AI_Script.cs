@@ -132,6 +132,10 @@ public class AI_Script : MonoBehaviour
 			target = activeWayPoint.CalculateTargetPosition(transform.position);
 			route = 1;
 		}
+		else
+		{
+			target = activeWayPoint.CalculatePosition(transform.position);
+		}
 		UpdateWithTargetPosition(target);
 	}
 

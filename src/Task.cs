@@ -13,12 +13,12 @@ public class Task : MonoBehaviour {
 	
 	virtual public void Update () {
 	
-		// Replay and next both reload the current level, so next never advances.
+		// Replay reloads the current level; next loads the one after it.
 		if (Input.GetMouseButtonDown(0) && replay.HitTest(Input.mousePosition)) {
 			Application.LoadLevel (Application.loadedLevel);
 		}
 		if (Input.GetMouseButtonDown(0) && next.HitTest(Input.mousePosition)) {
-			Application.LoadLevel (Application.loadedLevel);
+			Application.LoadLevel (Application.loadedLevel + 1);
 		}
 	}
 	

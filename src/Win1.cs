@@ -49,7 +49,7 @@ public class Win1 : MonoBehaviour {
 			foreach (Touch touch in Input.touches) {
 				if (touch.phase == TouchPhase.Began) {
 					if(rePlay.HitTest(touch.position)){
-						AudioListener.volume = 1;
+						AudioListener.volume = PlayerPrefs.GetInt("Sound") == 0 ? 1 : 0;
 						if(PlayerPrefs.GetInt("Sound") == 0)
 							audio.PlayOneShot(button_click);
 
@@ -57,14 +57,14 @@ public class Win1 : MonoBehaviour {
 					}
 					
 					else if(next.HitTest(touch.position)){
-						AudioListener.volume = 1;
+						AudioListener.volume = PlayerPrefs.GetInt("Sound") == 0 ? 1 : 0;
 						if(PlayerPrefs.GetInt("Sound") == 0)
 							audio.PlayOneShot(button_click);
 						next.texture = nextSelectors[1];
 					}
 					
 					else if(home.HitTest(touch.position)){
-						AudioListener.volume = 1;
+						AudioListener.volume = PlayerPrefs.GetInt("Sound") == 0 ? 1 : 0;
 						if(PlayerPrefs.GetInt("Sound") == 0)
 							audio.PlayOneShot(button_click);
 						

@@ -233,9 +233,9 @@ public class JobTests
 	}
 
 	[Fact]
-	public void ComputerCarTogglesItsPathOnSeeingABodyOnLayerEightAhead()
+	public void ComputerCarTogglesItsPathToTheNextWaypointOnSeeingABodyOnLayerEightAhead()
 	{
-		Point(20, 20, true);
+		Point(20, 20, true).next = Point(-20, 20, false);
 		var ai = ComputerCar();
 		var other = Make("Body", 0, 0.6f, 30);
 		other.AddComponent<BoxCollider>().size = new Vector3(4, 2, 2);
@@ -243,7 +243,7 @@ public class JobTests
 		Assert.Equal(25f, Steer(ai), 2);
 		other.layer = 8;
 		Host.Step(2);
-		Assert.Equal(0f, Steer(ai), 2);
+		Assert.Equal(-25f, Steer(ai), 2);
 	}
 
 	[Theory]
@@ -441,18 +441,17 @@ public class JobTests
 	}
 
 	[Fact]
-	public void TaskPanelReloadsTheLevelFromReplayOrNext()
+	public void TaskPanelReloadsTheLevelFromReplayAndLoadsTheNextFromNext()
 	{
 		Application.loadedLevel = 4;
 		var task = Make("Task").AddComponent<Task>();
 		(task.replay, task.next) = (Button(0), Button(200));
 		Host.Click(new Vector2(500, 50));
 		Assert.Null(Application.levelAsked);
-		foreach (var button in new[] { task.replay, task.next })
+		foreach (var (button, level) in new[] { (task.replay, 4), (task.next, 5) })
 		{
-			Application.levelAsked = null;
 			Host.Click(At(button));
-			Assert.Equal(4, Application.levelAsked);
+			Assert.Equal(level, Application.levelAsked);
 		}
 	}
 
