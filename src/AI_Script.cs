@@ -44,7 +44,7 @@ public class AI_Script : MonoBehaviour
 
 	private float _originalRotZ;
 
-	private bool bol1;
+	private bool aimAtNextWaypoint;
 
 	private bool reset;
 
@@ -72,16 +72,12 @@ public class AI_Script : MonoBehaviour
 		layerMask = 256;
 	}
 
-	static AI_Script()
-	{
-	}
-
 	public virtual void Start()
 	{
 		RaceFinishTime = 0;
 		position = 0;
 		activeWayPoint = WayPoint.start;
-		rigidbody.centerOfMass = new Vector3(0f, 0f, 0f);
+		rigidbody.centerOfMass = Vector3.zero;
 		rigidbody.inertiaTensorRotation = Quaternion.identity;
 		// The inertia scales with mass, so a mass of 1000 gives (1000, 1000, 2000), with the
 		// larger value on the local z axis.
@@ -94,21 +90,21 @@ public class AI_Script : MonoBehaviour
 	{
 		if (!gameFinished)
 		{
-			Vector3 vector = transform.InverseTransformPoint(target);
-			float num = Mathf.Atan2(vector.x, vector.z);
-			// 57.29578 converts radians to degrees. A target 45° to the right gives Atan2 = 0.785
-			// rad, which becomes 45° and is then clamped to 25°.
-			num *= 57.29578f;
-			num = Mathf.Clamp(num, -steerMaxAngle, steerMaxAngle);
-			frontLeftWheel.localEulerAngles = new Vector3(0f, num, 0f);
-			frontRightWheel.localEulerAngles = new Vector3(0f, num, 0f);
+			Vector3 localTarget = transform.InverseTransformPoint(target);
+			float steerAngle = Mathf.Atan2(localTarget.x, localTarget.z);
+			// A target 45° to the right gives Atan2 = 0.785 rad, which becomes 45° and is then
+			// clamped to 25°.
+			steerAngle *= Mathf.Rad2Deg;
+			steerAngle = Mathf.Clamp(steerAngle, -steerMaxAngle, steerMaxAngle);
+			frontLeftWheel.localEulerAngles = new Vector3(0f, steerAngle, 0f);
+			frontRightWheel.localEulerAngles = new Vector3(0f, steerAngle, 0f);
 			rigidbody.drag = 0f;
 			if (hasWheelContact)
 			{
 				rigidbody.AddRelativeForce(0f, 0f, wheelForce);
 				// Steering past 18° at more than 10 units/s gives drag 4 to slow the car into the
 				// turn. Drag goes back to 0 on the next call.
-				if (!(Mathf.Abs(num) <= 18f))
+				if (!(Mathf.Abs(steerAngle) <= 18f))
 				{
 					if (!(rigidbody.velocity.magnitude <= 10f))
 					{
@@ -127,7 +123,7 @@ public class AI_Script : MonoBehaviour
 	{
 		timeCount = Time.time - time - 1f;
 		Vector3 target = default(Vector3);
-		if (!bol1)
+		if (!aimAtNextWaypoint)
 		{
 			target = activeWayPoint.CalculateTargetPosition(transform.position);
 			route = 1;
@@ -142,7 +138,7 @@ public class AI_Script : MonoBehaviour
 	public virtual void OnTriggerEnter(Collider triggerWaypoint)
 	{
 		// Only the current waypoint's trigger moves the car on. Resetting path to 0 lets the next
-		// ray hit toggle bol1 again.
+		// ray hit toggle aimAtNextWaypoint again.
 		if (activeWayPoint.collider == triggerWaypoint && !gameFinished)
 		{
 			reset = true;
@@ -153,32 +149,32 @@ public class AI_Script : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Vector3 vector = new Vector3(transform.forward.x, transform.forward.y, transform.forward.z) * 40f;
+		Vector3 ahead = transform.forward * 40f;
 		RaycastHit hitInfo = default(RaycastHit);
 		// Layer mask 256 is 1 << 8, so the ray only sees layer 8. It starts 0.6 above the wheel
 		// and reaches 40 units ahead. Only a collider named "Body" counts, and path == 0 allows
 		// one toggle per waypoint.
-		if (Physics.Raycast(new Vector3(frontLeftWheel.transform.position.x, frontLeftWheel.transform.position.y + 0.6f, frontLeftWheel.transform.position.z), vector, out hitInfo, 40f, layerMask) && hitInfo.collider.gameObject.name == "Body" && path == 0)
+		if (Physics.Raycast(new Vector3(frontLeftWheel.transform.position.x, frontLeftWheel.transform.position.y + 0.6f, frontLeftWheel.transform.position.z), ahead, out hitInfo, 40f, layerMask) && hitInfo.collider.gameObject.name == "Body" && path == 0)
 		{
-			if (bol1)
+			if (aimAtNextWaypoint)
 			{
-				bol1 = false;
+				aimAtNextWaypoint = false;
 			}
 			else
 			{
-				bol1 = true;
+				aimAtNextWaypoint = true;
 			}
 			path = 1;
 		}
-		if (Physics.Raycast(new Vector3(frontRightWheel.transform.position.x, frontRightWheel.transform.position.y + 0.6f, frontRightWheel.transform.position.z), vector, out hitInfo, 40f, layerMask) && hitInfo.collider.gameObject.name == "Body" && path == 0)
+		if (Physics.Raycast(new Vector3(frontRightWheel.transform.position.x, frontRightWheel.transform.position.y + 0.6f, frontRightWheel.transform.position.z), ahead, out hitInfo, 40f, layerMask) && hitInfo.collider.gameObject.name == "Body" && path == 0)
 		{
-			if (bol1)
+			if (aimAtNextWaypoint)
 			{
-				bol1 = false;
+				aimAtNextWaypoint = false;
 			}
 			else
 			{
-				bol1 = true;
+				aimAtNextWaypoint = true;
 			}
 			path = 1;
 		}
@@ -191,12 +187,11 @@ public class AI_Script : MonoBehaviour
 
 	public virtual void OnCollisionStay(Collision collision)
 	{
-		ContactPoint[] array = collision.contacts;
-		int num = 0;
-		int num2 = array.Length;
-		while (num < num2)
+		ContactPoint[] contacts = collision.contacts;
+		int i = 0;
+		while (i < contacts.Length)
 		{
-			ContactPoint contactPoint = array[num];
+			ContactPoint contactPoint = contacts[i];
 			if (contactPoint.thisCollider.transform == frontLeftWheel)
 			{
 				hasWheelContact = true;
@@ -213,7 +208,7 @@ public class AI_Script : MonoBehaviour
 			{
 				hasWheelContact = true;
 			}
-			num++;
+			i++;
 		}
 	}
 

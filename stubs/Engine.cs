@@ -194,6 +194,8 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float Rad2Deg = 180f / MathF.PI;
+
 		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 		public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
 		public static float Abs(float f) => Math.Abs(f);
