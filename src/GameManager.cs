@@ -93,11 +93,10 @@ public class GameManager : MonoBehaviour
 		taskComp.active = false;
 		mission_Status = PlayerPrefs.GetInt("level");
 		Debug.Log(mission_Status);
-		object obj = mission_Status;
 		// Levels 0–9 each enable their mission and instruction text for 5 s and set the time limit
 		// in seconds. Any other level enables no mission and leaves instrution true, so Update
 		// then does nothing.
-		if (RuntimeServices.EqualityOperator(obj, 0))
+		if (RuntimeServices.EqualityOperator(mission_Status, 0))
 		{
 			missions[0].active = true;
 			completionTime = 120f;
@@ -108,7 +107,7 @@ public class GameManager : MonoBehaviour
 			Inst[0].active = false;
 			instrution = false;
 		}
-		else if (RuntimeServices.EqualityOperator(obj, 1))
+		else if (RuntimeServices.EqualityOperator(mission_Status, 1))
 		{
 			missions[1].active = true;
 			completionTime = 150f;
@@ -117,7 +116,7 @@ public class GameManager : MonoBehaviour
 			Inst[1].active = false;
 			instrution = false;
 		}
-		else if (RuntimeServices.EqualityOperator(obj, 2))
+		else if (RuntimeServices.EqualityOperator(mission_Status, 2))
 		{
 			missions[2].active = true;
 			completionTime = 240f;
@@ -126,7 +125,7 @@ public class GameManager : MonoBehaviour
 			Inst[2].active = false;
 			instrution = false;
 		}
-		else if (RuntimeServices.EqualityOperator(obj, 3))
+		else if (RuntimeServices.EqualityOperator(mission_Status, 3))
 		{
 			missions[3].active = true;
 			completionTime = 270f;
@@ -135,7 +134,7 @@ public class GameManager : MonoBehaviour
 			Inst[3].active = false;
 			instrution = false;
 		}
-		else if (RuntimeServices.EqualityOperator(obj, 4))
+		else if (RuntimeServices.EqualityOperator(mission_Status, 4))
 		{
 			missions[4].active = true;
 			completionTime = 300f;
@@ -144,7 +143,7 @@ public class GameManager : MonoBehaviour
 			Inst[4].active = false;
 			instrution = false;
 		}
-		else if (RuntimeServices.EqualityOperator(obj, 5))
+		else if (RuntimeServices.EqualityOperator(mission_Status, 5))
 		{
 			missions[5].active = true;
 			completionTime = 180f;
@@ -153,7 +152,7 @@ public class GameManager : MonoBehaviour
 			Inst[5].active = false;
 			instrution = false;
 		}
-		else if (RuntimeServices.EqualityOperator(obj, 6))
+		else if (RuntimeServices.EqualityOperator(mission_Status, 6))
 		{
 			missions[6].active = true;
 			completionTime = 240f;
@@ -162,7 +161,7 @@ public class GameManager : MonoBehaviour
 			Inst[6].active = false;
 			instrution = false;
 		}
-		else if (RuntimeServices.EqualityOperator(obj, 7))
+		else if (RuntimeServices.EqualityOperator(mission_Status, 7))
 		{
 			missions[7].active = true;
 			completionTime = 270f;
@@ -171,7 +170,7 @@ public class GameManager : MonoBehaviour
 			Inst[7].active = false;
 			instrution = false;
 		}
-		else if (RuntimeServices.EqualityOperator(obj, 8))
+		else if (RuntimeServices.EqualityOperator(mission_Status, 8))
 		{
 			missions[8].active = true;
 			completionTime = 300f;
@@ -180,7 +179,7 @@ public class GameManager : MonoBehaviour
 			Inst[8].active = false;
 			instrution = false;
 		}
-		else if (RuntimeServices.EqualityOperator(obj, 9))
+		else if (RuntimeServices.EqualityOperator(mission_Status, 9))
 		{
 			missions[9].active = true;
 			completionTime = 300f;
@@ -205,7 +204,6 @@ public class GameManager : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool num = true;
 		if (!instrution)
 		{
 			if (Input.GetMouseButtonDown(0))
@@ -214,7 +212,7 @@ public class GameManager : MonoBehaviour
 				ScrnTap = true;
 			}
 			// The clock only runs after the first tap and before game over.
-			if (!is_game_over && ScrnTap == num)
+			if (!is_game_over && ScrnTap)
 			{
 				completionTime -= Time.deltaTime;
 			}
@@ -232,10 +230,9 @@ public class GameManager : MonoBehaviour
 				ScrnTap = false;
 				removeGUI();
 			}
-			object obj = mission_Status;
 			// Checkpoints needed per level: 0→2, 1→3, and from level 2 on, level + 3 (so 9→12).
 			// Only exact equality wins.
-			if (RuntimeServices.EqualityOperator(obj, 0))
+			if (RuntimeServices.EqualityOperator(mission_Status, 0))
 			{
 				if (checkPoint == 2 && !(completionTime <= 0))
 				{
@@ -252,7 +249,7 @@ public class GameManager : MonoBehaviour
 				}
 				return;
 			}
-			if (RuntimeServices.EqualityOperator(obj, 1))
+			if (RuntimeServices.EqualityOperator(mission_Status, 1))
 			{
 				if (checkPoint == 3 && !(completionTime <= 0))
 				{
@@ -266,7 +263,7 @@ public class GameManager : MonoBehaviour
 				}
 				return;
 			}
-			if (RuntimeServices.EqualityOperator(obj, 2))
+			if (RuntimeServices.EqualityOperator(mission_Status, 2))
 			{
 				if (checkPoint == 5 && !(completionTime <= 0))
 				{
@@ -280,7 +277,7 @@ public class GameManager : MonoBehaviour
 				}
 				return;
 			}
-			if (RuntimeServices.EqualityOperator(obj, 3))
+			if (RuntimeServices.EqualityOperator(mission_Status, 3))
 			{
 				if (checkPoint == 6 && !(completionTime <= 0))
 				{
@@ -294,7 +291,7 @@ public class GameManager : MonoBehaviour
 				}
 				return;
 			}
-			if (RuntimeServices.EqualityOperator(obj, 4))
+			if (RuntimeServices.EqualityOperator(mission_Status, 4))
 			{
 				if (checkPoint == 7 && !(completionTime <= 0))
 				{
@@ -308,7 +305,7 @@ public class GameManager : MonoBehaviour
 				}
 				return;
 			}
-			if (RuntimeServices.EqualityOperator(obj, 5))
+			if (RuntimeServices.EqualityOperator(mission_Status, 5))
 			{
 				if (checkPoint == 8 && !(completionTime <= 0))
 				{
@@ -322,7 +319,7 @@ public class GameManager : MonoBehaviour
 				}
 				return;
 			}
-			if (RuntimeServices.EqualityOperator(obj, 6))
+			if (RuntimeServices.EqualityOperator(mission_Status, 6))
 			{
 				if (checkPoint == 9 && !(completionTime <= 0))
 				{
@@ -336,7 +333,7 @@ public class GameManager : MonoBehaviour
 				}
 				return;
 			}
-			if (RuntimeServices.EqualityOperator(obj, 7))
+			if (RuntimeServices.EqualityOperator(mission_Status, 7))
 			{
 				if (checkPoint == 10 && !(completionTime <= 0))
 				{
@@ -350,7 +347,7 @@ public class GameManager : MonoBehaviour
 				}
 				return;
 			}
-			if (RuntimeServices.EqualityOperator(obj, 8))
+			if (RuntimeServices.EqualityOperator(mission_Status, 8))
 			{
 				if (checkPoint == 11 && !(completionTime <= 0))
 				{
@@ -363,7 +360,7 @@ public class GameManager : MonoBehaviour
 					removeGUI();
 				}
 			}
-			else if (RuntimeServices.EqualityOperator(obj, 9) && checkPoint == 12 && !(completionTime <= 0))
+			else if (RuntimeServices.EqualityOperator(mission_Status, 9) && checkPoint == 12 && !(completionTime <= 0))
 			{
 				taskComp.active = true;
 				setPlayerprefValue(RuntimeServices.UnboxInt32(mission_Status));
