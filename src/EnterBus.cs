@@ -23,7 +23,7 @@ public class EnterBus : MonoBehaviour
 		if ( col.gameObject.tag == "Bus")
 		{
 			GameManager.checkPoint++;
-			(gameObject as GameObject).SetActive(false);	
+			gameObject.SetActive(false);	
 		}
 		
 	}

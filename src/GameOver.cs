@@ -49,12 +49,12 @@ public class GameOver : MonoBehaviour
 		if (Input.touchCount > 0)
 		{
 			Touch[] touches = Input.touches;
-			for (int num = 0; num < touches.Length; num++)
+			for (int i = 0; i < touches.Length; i++)
 			{
-				Touch touch = touches[num];
+				Touch touch = touches[i];
 				if (touch.phase == TouchPhase.Began)
 				{
-					if (rePlay.HitTest((Vector3)touch.position))
+					if (rePlay.HitTest(touch.position))
 					{
 						if (PlayerPrefs.GetInt("Sound") == 0)
 						{
@@ -66,14 +66,14 @@ public class GameOver : MonoBehaviour
 				}
 				else if (touch.phase == TouchPhase.Ended)
 				{
-					if (rePlay.HitTest((Vector3)touch.position))
+					if (rePlay.HitTest(touch.position))
 					{
 						// The time scale carries across scene loads, so it is set back to 1 before
 						// reloading.
 						Time.timeScale = 1f;
 						Application.LoadLevel(Application.loadedLevel);
 					}
-					else if (home.HitTest((Vector3)touch.position))
+					else if (home.HitTest(touch.position))
 					{
 						Time.timeScale = 1f;
 						Application.LoadLevel("MainMenuTheCity");

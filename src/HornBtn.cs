@@ -46,7 +46,7 @@ public class HornBtn : MonoBehaviour
 			// Sound counts as on when "Sound" is 0, which GetInt also returns if the key was never
 			// saved.
 			if ( PlayerPrefs.GetInt("Sound") == 0 )
-			 	(gameObject as GameObject).audio.PlayOneShot(this.Sound);
+			 	gameObject.audio.PlayOneShot(this.Sound);
 		} 
 
 	}
