@@ -20,10 +20,6 @@ public class ChangeCameraPosition : MonoBehaviour
 	[NonSerialized]
 	public static bool changeCam;
 
-	static ChangeCameraPosition()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}

@@ -4,10 +4,6 @@ using UnityEngine;
 
 public class EnterBus : MonoBehaviour
 {
-	public EnterBus()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}

@@ -22,10 +22,6 @@ public class HandbrakeBtn : MonoBehaviour
 
 	public CarControl carcontrol;
 
-	static HandbrakeBtn()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}

@@ -14,10 +14,6 @@ public class HornBtn : MonoBehaviour
 	public Texture2D SelBtn;
 	
 	
-	public HornBtn()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}
