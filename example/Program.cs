@@ -162,7 +162,7 @@ public static class Program
 		chaser.AddComponent<NavMesh>().target = busObject;
 		var patroller = Make("patroller", new Vector3(-30, 0, 0));
 		patroller.AddComponent<NavMeshAgent>();
-		patroller.AddComponent<ac>().targets = new[] { 20, 40, 60 }.Select(z => Make("patrol point", new Vector3(-30, 0, z)).transform).ToArray();
+		patroller.AddComponent<Patrol>().targets = new[] { 20, 40, 60 }.Select(z => Make("patrol point", new Vector3(-30, 0, z)).transform).ToArray();
 	}
 
 	private static GameObject Make(string name, Vector3 position, Transform parent = null)

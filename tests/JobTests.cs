@@ -493,7 +493,7 @@ public class JobTests
 	{
 		var walker = Make("patroller");
 		walker.AddComponent<NavMeshAgent>().speed = 10;
-		var patrol = walker.AddComponent<ac>();
+		var patrol = walker.AddComponent<Patrol>();
 		patrol.targets = new[] { Make("a", 0, 0, 10).transform, Make("b", 0, 0, 30).transform };
 		Assert.True(Host.StepUntil(() => patrol.currentTarget == patrol.targets[1], 200));
 		Assert.True(Host.StepUntil(() => patrol.currentTarget == patrol.targets[0], 200));

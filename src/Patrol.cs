@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityScript.Lang;
 
 [System.Serializable]
-public class ac : MonoBehaviour {
+public class Patrol : MonoBehaviour {
 	
 	public Transform currentTarget;
 	public Transform[] targets;
