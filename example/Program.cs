@@ -1,4 +1,4 @@
-// The start: builds the game's one scene in code from the real classes, wired as the scene would
+// Starts the game: builds its one scene in code from the real classes, wired as the scene would
 // wire them, and plays a mission on the engine stand-in's loop (stubs/, see README).
 //   dotnet run --project example -- LEVEL        drive, take the people in, press the HUD buttons
 //   dotnet run --project example -- LEVEL wait   leave the bus standing until the clock runs out

@@ -5,11 +5,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/jobs.md, each a small scene of the real components stepped on the
-// engine stand-in's loop, then the rules that those jobs rest on.
-public class JobTests
+// Each test is a small scene of the real components stepped on the engine stand-in's loop: what
+// each part of the game does, then the rules that it rests on.
+public class GameTests
 {
-	public JobTests()
+	public GameTests()
 	{
 		Host.Clear();
 		PlayerPrefs.DeleteAll();
@@ -40,7 +40,7 @@ public class JobTests
 		Host.Step();
 	}
 
-	// Jobs 1 to 3
+	// Missions: start, clock, fail and win
 
 	[Fact]
 	public void MissionShowsItsLevelAndTheClockRunsFromTheFirstTap()
@@ -130,7 +130,7 @@ public class JobTests
 		Assert.Equal(4, PlayerPrefs.GetInt("MissionClear"));
 	}
 
-	// Jobs 4 and 5
+	// Checkpoints and people walking to the bus
 
 	[Fact]
 	public void PersonEnteredByTheBusHidesAndCountsOneCheckpoint()
@@ -160,7 +160,7 @@ public class JobTests
 		Assert.Equal(2f, walk.transform.position.z, 3);
 	}
 
-	// Job 6
+	// Computer cars
 
 	private static AI_Script ComputerCar()
 	{
@@ -278,7 +278,7 @@ public class JobTests
 		Assert.False(ai.rigidbody.useGravity);
 	}
 
-	// Job 7
+	// Wheel meshes
 
 	[Fact]
 	public void WheelSitsOnTheGroundOrHangsAtFullDropTurnedBySteerAndRpm()
@@ -296,7 +296,7 @@ public class JobTests
 		Assert.Equal((0.25f, -0.866f, 0.433f), (MathF.Round(forward.x, 3), MathF.Round(forward.y, 3), MathF.Round(forward.z, 3)));
 	}
 
-	// Jobs 8 to 11
+	// Screen buttons
 
 	[Fact]
 	public void HandbrakeStopsTheDrivingCarThenReleasesIntoReverse()
@@ -371,7 +371,7 @@ public class JobTests
 		Assert.True(ChangeCameraPosition.changeCam);
 	}
 
-	// Jobs 12 to 15
+	// Win, fail and task panels; music and sound
 
 	// A panel with its audio, beside the music that it stops and the ads object that it asks.
 	private static (GameObject, AudioSource, GameObject, UnityShowAds) Panel(string name)
@@ -472,7 +472,7 @@ public class JobTests
 		Assert.Equal((plays, plays), (music.isPlaying, sound.isPlaying));
 	}
 
-	// Jobs 16 and 17
+	// Chaser and patrol
 
 	[Fact]
 	public void ChaserWalksToItsTargetAndFiresWithinEight()
